@@ -1,0 +1,7 @@
+namespace Lordetec.Ft847.Safety;
+
+public enum ListenDirection
+{
+    ReceiveOnA,
+    ReceiveOnB
+}
