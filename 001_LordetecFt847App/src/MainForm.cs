@@ -992,14 +992,24 @@ public sealed class MainForm : Form
         _band.MinimumSize = new Size(width + _band.Padding.Horizontal, 0);
     }
 
+    /// <summary>
+    /// The screen's dpi. Mono's Windows Forms has no Control.DeviceDpi, no DPI-change event and no
+    /// per-dpi SystemInformation, so the combos are sized at the dpi the screen reports, with the
+    /// system metrics taken at that dpi.
+    /// </summary>
+    private new int DeviceDpi
+    {
+        get { using var graphics = CreateGraphics(); return (int)graphics.DpiX; }
+    }
+
     private void FitFrequencyCombos()
     {
         foreach (var box in new[] { _vhf, _uhf })
         {
             // Falls back to 96 when DeviceDpi reports zero.
             var dpi = DeviceDpi > 0 ? DeviceDpi : 96;
-            var scroll = SystemInformation.GetVerticalScrollBarWidthForDpi(dpi);
-            var border = SystemInformation.GetBorderSizeForDpi(dpi);
+            var scroll = SystemInformation.VerticalScrollBarWidth;
+            var border = SystemInformation.BorderSize;
             var chromeWidth = border.Width * 2;
             var contentWidth = TextRenderer.MeasureText(box.Text, box.Font, Size.Empty, TextFormatFlags.NoPadding | TextFormatFlags.SingleLine).Width;
             foreach (var item in box.Items)
@@ -1019,7 +1029,7 @@ public sealed class MainForm : Form
     private void FitTimingCombos()
     {
         var dpi = DeviceDpi > 0 ? DeviceDpi : 96;
-        var scroll = SystemInformation.GetVerticalScrollBarWidthForDpi(dpi);
+        var scroll = SystemInformation.VerticalScrollBarWidth;
         // At 96 dpi the inset is 9 and the minimum 72; at 144 dpi they are 14 and 108.
         var inset = Math.Max(8, dpi / 10);
         var minimumWidth = (int)Math.Round(72.0 * dpi / 96);
@@ -1056,7 +1066,7 @@ public sealed class MainForm : Form
     private void FitLanguageCombo()
     {
         var dpi = DeviceDpi > 0 ? DeviceDpi : 96;
-        var scroll = SystemInformation.GetVerticalScrollBarWidthForDpi(dpi);
+        var scroll = SystemInformation.VerticalScrollBarWidth;
         var textWidth = 0;
         foreach (var text in _languageBox.Items)
         {
@@ -1082,18 +1092,6 @@ public sealed class MainForm : Form
                 width = Math.Max(width, measured.Width + 8);
             }
         return width;
-    }
-
-    protected override void OnDpiChanged(DpiChangedEventArgs e)
-    {
-        base.OnDpiChanged(e);
-        FitTimingCombos();              // Neue DPI setzt Pixelmaße — also immer neu messen.
-        FitFrequencyCombos();
-        FitYellowPanel();
-        FitActionButtons();
-        FitLanguageCombo();
-        FitToContent();
-        ClearFrequencyHighlight();      // DPI-Wechsel belegt Felder neu, erzeugt aber keine Auswahl.
     }
 
     private static Control Labeled(string name, string caption, Control child)

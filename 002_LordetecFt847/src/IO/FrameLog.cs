@@ -8,7 +8,11 @@ public enum FrameSource
     /// <summary>Nur-Lesen-Probe. Sendet Lesebefehle, niemals einen Umschalt-Opcode.</summary>
     Lesen,
     Scharf,
-    Beobachten
+    Beobachten,
+    Simulation,
+    Hinweis,
+    /// <summary>Notes of the program itself (settings, window).</summary>
+    Local
 }
 
 public enum FrameDirection

@@ -218,3 +218,26 @@ public sealed class LiveCatTransport
         throw new CatLinkException(reason);
     }
 }
+
+public interface IByteStream
+{
+    string Name { get; }
+
+    bool IsOpen { get; }
+
+    int BytesAvailable { get; }
+
+    void Write(ReadOnlySpan<byte> data);
+
+    /// <summary>
+    /// The wait is bounded by the given timeout, measured on the caller's clock.
+    /// </summary>
+    int Read(Span<byte> buffer, TimeSpan wait, IClock clock);
+}
+
+public interface IClock
+{
+    DateTime UtcNow { get; }
+
+    void Consume(TimeSpan wait);
+}

@@ -58,7 +58,7 @@ public sealed class LiveCrossbandEndpoint : ICrossbandEndpoint
             // as dangerous. An unknown band, or both in one band, counts as dangerous.
             var rx = Profile.Classify(Rx);
             var tx = Profile.Classify(Tx);
-            if (rx != BandId.Unknown && tx != BandId.Unknown && rx != tx)
+            if (rx != BandId.None && tx != BandId.None && rx != tx)
             {
                 return Rx.Hertz == Tx.Hertz;
             }

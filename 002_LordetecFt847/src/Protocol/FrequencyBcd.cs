@@ -86,8 +86,8 @@ public readonly record struct RadioFrequency(long Hertz)
 
         // Removes "MHz" in any letter case and accepts a comma as the decimal point, so "145,325
         // mhz" parses as 145.325.
-        var normalized = text.Trim()
-            .Replace("MHz", "", StringComparison.OrdinalIgnoreCase)
+        var normalized = System.Text.RegularExpressions.Regex.Replace(text.Trim(), "MHz", "",
+                System.Text.RegularExpressions.RegexOptions.IgnoreCase)
             .Trim()
             .Replace(',', '.');
 

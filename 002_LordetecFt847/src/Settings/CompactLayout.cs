@@ -3,6 +3,9 @@ namespace Lordetec.Ft847.Settings;
 /// <summary>One control’s measured text and the width it is allocated by the plan.</summary>
 public readonly record struct FittedControl(string Name, int TextWidth, int AllocatedWidth);
 
+/// <summary>A measured text's size in pixels, as the measure callback of <see cref="CompactLayout.Build"/> returns it.</summary>
+public readonly record struct TextSize(int Width, int Height);
+
 /// <summary>
 /// Sizes the compact window from the fonts the operator will see, so a translation that
 /// outgrows its space widens the window instead of truncating text.

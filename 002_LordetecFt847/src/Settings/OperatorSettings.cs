@@ -3,29 +3,30 @@ using System.Collections.Generic;
 namespace Lordetec.Ft847.Settings;
 
 /// <summary>
-/// Durable operator configuration.
+/// Durable operator configuration. A new instance holds the defaults: the default frequency pair,
+/// 57600 baud and each timing on a preset of its combo.
 /// </summary>
 public sealed class OperatorSettings
 {
     public string? Hinweis { get; set; }
     public string? PortHint { get; set; }
-    public int BaudHint { get; set; }
+    public int BaudHint { get; set; } = Protocol.BaudRatePolicy.ConfirmedBaud;
     public string? Region { get; set; }
-    public string? FrequencyA { get; set; }
-    public string? FrequencyB { get; set; }
+    public string? FrequencyA { get; set; } = "145.325000";
+    public string? FrequencyB { get; set; } = "433.325000";
     public bool Dtr { get; set; }
     public bool Rts { get; set; }
-    public int DebounceMs { get; set; }   // 100…10000 ms
+    public int DebounceMs { get; set; } = 400;   // 100…10000 ms
     /// <summary>Hang time in ms.</summary>
-    public int HangMs { get; set; }       // 0…30000 ms
-    public int DwellMs { get; set; }      // 500…60000 ms
-    public int PostCommandGapMs { get; set; } // 50…2000 ms
-    public int ReadTimeoutMs { get; set; }    // 200…10000 ms
-    public int PollIntervalMs { get; set; }   // 500…10000 ms
+    public int HangMs { get; set; } = 2000;      // 0…30000 ms
+    public int DwellMs { get; set; } = 3000;     // 500…60000 ms
+    public int PostCommandGapMs { get; set; } = Protocol.CatLineSettings.MinimumPostCommandGapMs; // 50…2000 ms
+    public int ReadTimeoutMs { get; set; } = Protocol.CatLineSettings.MaxInterByteGapMs;    // 200…10000 ms
+    public int PollIntervalMs { get; set; } = 500;   // 500…10000 ms
     /// <summary>Supervisory shutdown minutes; 0 means "off" (localized as AUS/OFF in the UI).</summary>
     public int SupervisoryMinutes { get; set; }  // 0…120 min
-    public int StuckBusySeconds { get; set; } // 5…300 s
-    public int SettleMs { get; set; }         // 0…2000 ms
+    public int StuckBusySeconds { get; set; } = 60; // 5…300 s
+    public int SettleMs { get; set; } = 200;   // 0…2000 ms
     public bool RememberSettings { get; set; }
     /// <summary>
     /// Auto-connect the CAT port at startup.
@@ -104,6 +105,14 @@ public sealed class OperatorSettings
             snaps.Add(new PresetSnap(field, saved, nearest.Amount, nearest.Label, unit));
         return nearest.Amount;
     }
+}
+
+/// <summary>A stored timing that was moved to the nearest preset: field name, saved amount, amount and label in use.</summary>
+public readonly record struct PresetSnap(string Field, int Saved, int Amount, string Label, string Unit)
+{
+    /// <summary>The "snapPattern" phrase: {0} field, {1} saved amount, {2} unit, {3} label in use.</summary>
+    public string Text(UiLanguage language) => string.Format(System.Globalization.CultureInfo.InvariantCulture,
+        UiPhrases.Get(language, "snapPattern"), Field, Saved, Unit, Label);
 }
 
 /// <summary>One selectable timing amount; the label is German.</summary>
