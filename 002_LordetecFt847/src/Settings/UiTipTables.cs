@@ -6,7 +6,7 @@ namespace Lordetec.Ft847.Settings;
 /// <summary>
 /// Built-in control help per language.
 /// </summary>
-public static class UiTipTables
+public static partial class UiTipTables
 {
     /// <summary>
     /// The list names each language in its own spelling. It is spliced into the last text of every
