@@ -90,14 +90,14 @@ public static class ConnectTune
     /// </summary>
     public static (CatFrame FrequencyA, CatFrame FrequencyB) Frames(RadioFrequency frequencyA, RadioFrequency frequencyB)
     {
-        // With ReceiveOnB, the first frame carries frequencyB and the second carries frequencyA,
-        // whatever the tuple element names say.
+        // With ReceiveOnB, the first frame (0x21, transmit) carries frequencyA and the second
+        // (0x11, receive) carries frequencyB, so the radio listens where InitialDirection says.
         var inOrder = InitialDirection == ListenDirection.ReceiveOnB
             ? (ToReceiveOnB: frequencyB, ToTransmitOnB: frequencyA)
             : (ToReceiveOnB: frequencyA, ToTransmitOnB: frequencyB);
 
-        return (CatFrame.SetFrequency(inOrder.ToReceiveOnB.Hertz, 0x21),
-                CatFrame.SetFrequency(inOrder.ToTransmitOnB.Hertz, 0x11));
+        return (CatFrame.SetFrequency(inOrder.ToTransmitOnB.Hertz, 0x21),
+                CatFrame.SetFrequency(inOrder.ToReceiveOnB.Hertz, 0x11));
     }
 
     /// <summary>Connecting: the CAT enable, then the tune — nothing else.</summary>
