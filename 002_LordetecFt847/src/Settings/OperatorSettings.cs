@@ -110,9 +110,9 @@ public sealed class OperatorSettings
 /// <summary>A stored timing that was moved to the nearest preset: field name, saved amount, amount and label in use.</summary>
 public readonly record struct PresetSnap(string Field, int Saved, int Amount, string Label, string Unit)
 {
-    /// <summary>The "snapPattern" phrase: {0} field, {1} saved amount, {2} unit, {3} label in use.</summary>
+    /// <summary>The "snapPattern" phrase: {0} field, {1} saved amount, {2} unit, {3} label in use as the combo shows it.</summary>
     public string Text(UiLanguage language) => string.Format(System.Globalization.CultureInfo.InvariantCulture,
-        UiPhrases.Get(language, "snapPattern"), Field, Saved, Unit, Label);
+        UiPhrases.Get(language, "snapPattern"), Field, Saved, Unit, new TimeChoice(Label, Amount).Caption(language));
 }
 
 /// <summary>One selectable timing amount; the label is German.</summary>
