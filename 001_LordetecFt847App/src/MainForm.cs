@@ -692,9 +692,11 @@ public sealed class MainForm : Form
 
     private void SaveSettings()
     {
-        // The result is not checked. Timings are read before any validation, so they are current
-        // even when a frequency fails, and the frequency fields below are stored as typed.
-        TryReadChoices(out var settings, out var vhf, out var uhf, out _);
+        // Only an accepted pair is remembered in the lists. Timings are read before any validation,
+        // so they are current even when a frequency fails, and the frequency fields below are
+        // stored as typed.
+        if (TryReadChoices(out var settings, out var vhf, out var uhf, out _))
+        { RememberFrequency(_vhf, settings.VhfFavorites, vhf); RememberFrequency(_uhf, settings.UhfFavorites, uhf); }
         // These three are always stored this way, whatever was loaded.
         settings.RememberSettings = true; settings.AlwaysOnTop = false; settings.ShowLog = false;
         settings.Language = UiLanguageNames.Store(_ui);
