@@ -65,6 +65,19 @@ public class RepeaterTests
     }
 
     [Fact]
+    public void Shut_down_after_ends_a_quiet_run_with_ptt_off_and_a_fault_once_the_time_has_passed()
+    {
+        var rig = new Rig().Started(supervisoryMinutes: 1);
+
+        var waited = rig.TickUntil(() => !rig.Machine.Armed, TimeSpan.FromMinutes(2));
+
+        Assert.InRange(waited, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1) + TimeSpan.FromMilliseconds(200));
+        Assert.True(rig.FrequencySent);
+        Assert.StartsWith("Abschalten nach ist um.", rig.Machine.Fault);
+        Assert.Equal(0x88, rig.Stream.Opcodes.Last());
+    }
+
+    [Fact]
     public void Stop_sends_ptt_off_only()
     {
         var rig = new Rig().Started();

@@ -78,12 +78,12 @@ internal sealed class Rig
             Log, Clock, BandProfile.Europa);
     }
 
-    /// <summary>Connect and start with the default timings: debounce 400 ms, hang 2 s, dwell 3 s, settle 200 ms, busy 60 s.</summary>
-    public Rig Started()
+    /// <summary>Connect and start with the default timings: debounce 400 ms, hang 2 s, dwell 3 s, settle 200 ms, busy 60 s, shut down after OFF.</summary>
+    public Rig Started(int supervisoryMinutes = 0)
     {
         ConnectTune.SendOnConnect(Session, Transport, Vhf, Uhf);
         Machine.Start(Vhf, Uhf, TimeSpan.FromMilliseconds(400), TimeSpan.FromMilliseconds(2000),
-            TimeSpan.FromMilliseconds(3000), TimeSpan.FromMilliseconds(200), TimeSpan.FromSeconds(60), TimeSpan.Zero);
+            TimeSpan.FromMilliseconds(3000), TimeSpan.FromMilliseconds(200), TimeSpan.FromSeconds(60), TimeSpan.FromMinutes(supervisoryMinutes));
         Stream.Written.Clear();
         return this;
     }

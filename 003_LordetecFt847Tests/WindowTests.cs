@@ -36,6 +36,33 @@ public class WindowTests
         }
     }
 
+    [Theory]
+    [InlineData("145.500", true)]
+    [InlineData("150.000", false)]
+    public void Closing_the_window_remembers_only_an_accepted_frequency(string typed, bool remembered)
+    {
+        File.Delete(SettingsPath);
+        try
+        {
+            using (var form = new MainForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                form.Controls.Find("vhf", true).Single().Text = typed;
+                form.Close();
+            }
+
+            var saved = SettingsStore.Load(SettingsPath);
+            Assert.Equal(typed, saved.FrequencyA);
+            Assert.Equal(remembered, saved.VhfFavorites.Contains("145.500000"));
+            Assert.Equal(remembered ? 2 : 1, saved.VhfFavorites.Count);
+        }
+        finally
+        {
+            File.Delete(SettingsPath);
+        }
+    }
+
     [Fact]
     public void Off_preset_timings_are_snapped_and_described_in_the_language()
     {
