@@ -28,6 +28,7 @@ public sealed class MainForm : Form
     private ReadOnlyCatSession? _session;
     private RepeaterStateMachine? _liveMachine;
     private CancellationTokenSource? _liveLoop;
+    private Task? _liveWorker;
     private bool _connectBusy, _ready, _languageQuiet;
     private UiLanguage _ui = UiLanguage.German;
     private bool _suppressTune, _adjustingChecks, _satLatched, _tuned;
@@ -336,7 +337,7 @@ public sealed class MainForm : Form
         _liveLoop?.Cancel();
         _liveLoop = cts;
         UpdateButtons();
-        _ = Task.Run(() => RunLoop(cts, settings, vhf, uhf));
+        _liveWorker = Task.Run(() => RunLoop(cts, settings, vhf, uhf));
     }
 
     private void RunLoop(CancellationTokenSource cts, OperatorSettings settings,
@@ -344,8 +345,8 @@ public sealed class MainForm : Form
     {
         try
         {
-            // The transport is read once, because the UI thread may null _transport through
-            // StopRepeater or AbandonLink while the loop runs.
+            // The transport is read once. StopRepeater and OnClosing wait for this loop to end
+            // before they release it.
             var transport = _transport;
             if (transport is null || cts.IsCancellationRequested) return;
 
@@ -390,6 +391,8 @@ public sealed class MainForm : Form
     private void StopRepeater()
     {
         _liveLoop?.Cancel();                                        // Keine Ticks mehr.
+        // The worker ends its tick first, so the release below never shares the port with it.
+        _liveWorker?.Wait();
         if (_liveMachine?.Armed == true) _liveMachine.EndLocal();   // No CAT from the close path.
         // No reopen here: a port that is already closed is left closed.
         ReleasePort(false);
@@ -793,11 +796,10 @@ public sealed class MainForm : Form
         // Stoppen, loesen und danach erst Einstellungen speichern.
         if (_session is not null || _liveMachine?.Armed == true || _satLatched)
         {
-            if (_liveMachine?.Armed == true)
-            {
-                _liveLoop?.Cancel();
-                _liveMachine.EndLocal();
-            }
+            // As in StopRepeater, the worker ends before the port is released.
+            _liveLoop?.Cancel();
+            _liveWorker?.Wait();
+            if (_liveMachine?.Armed == true) _liveMachine.EndLocal();
             // Reopening is requested here so the release frame goes out even when only the SAT
             // pulse has touched the port.
             ReleasePort(reopenIfClosed: true);
