@@ -29,6 +29,10 @@ public class LanguageTests
             Assert.Equal(phraseKeys, UiPhraseTable(language).Keys);
             Assert.Equal(tipKeys, UiTips.For(language).Keys.OrderBy(key => key, StringComparer.Ordinal));
         }
+        Assert.Equal(39, tipKeys.Length);
+        Assert.Equal("Reads the port list again. A port already open stays open.", UiTips.For(UiLanguage.English)["refresh"]);
+        Assert.StartsWith("Orange when the repeater runs", UiTips.For(UiLanguage.English)["rx"]);
+        Assert.StartsWith("Latest notes and CAT lines", UiTips.For(UiLanguage.English)["log"]);
     }
 
     private static IReadOnlyDictionary<string, string> UiPhraseTable(UiLanguage language) => language switch
