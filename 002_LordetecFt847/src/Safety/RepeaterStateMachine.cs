@@ -160,6 +160,8 @@ public sealed class RepeaterStateMachine
             ValidationResult check = FrequencyValidator.Validate(a, b, _profile);
             // A rejected pair also discards the new timings. Everything stays as before.
             if (!check.Accepted) return;
+            // A new pair has not been sent yet, so no pair counts as commanded until the next change.
+            if (a != _a || b != _b) FrequenciesCommanded = false;
             _a = a; _b = b;
             _debounce = debounce;
             _hang = hang;
@@ -249,9 +251,9 @@ public sealed class RepeaterStateMachine
             }
 
             // The single blind spot: F7 reports no PTT bit over the packet
-            // socket. Held state might be transmitting.
-            if (_radio.HiddenTransmit)
-                BlindSpot = "F7 sieht die Paketbuchsen-PTT nicht. Eine Umschaltung in diesem Zustand wäre blind.";
+            // socket. Held state might be transmitting. It clears once the endpoint no longer reports it.
+            BlindSpot = _radio.HiddenTransmit
+                ? "F7 sieht die Paketbuchsen-PTT nicht. Eine Umschaltung in diesem Zustand wäre blind." : null;
 
             if (!status.IsKnown)
             {
@@ -404,7 +406,7 @@ public sealed class RepeaterStateMachine
     }
     private string HeldPair()
     {
-        if (!_established)
+        if (!FrequenciesCommanded)
             return "Frequenzen noch nicht vom Programm gesetzt. ";
         return $"{PairText(Direction)} ";
     }
