@@ -25,7 +25,7 @@ if [ "${1:-}" = stop ]; then
     exit 0
 fi
 
-dotnet build "$top/001_LordetecFt847App/LordetecFt847App.csproj" -v q -nologo
+dotnet build "$top/LordetecFt847App/LordetecFt847App.csproj" -v q -nologo
 dotnet build "$here/Ft847Standin/Ft847Standin.csproj" -v q -nologo
 mkdir -p "$here/bin"
 gcc -shared -fPIC -O2 -o "$here/bin/ptymodem.so" "$here/ptymodem.c" -ldl
@@ -40,4 +40,4 @@ for _ in $(seq 50); do [ -e "$port" ] && break; sleep 0.1; done
 sleep infinity < "$port" &
 echo $! >> "$pids"
 
-LD_PRELOAD="$here/bin/ptymodem.so" mono "$top/001_LordetecFt847App/bin/Debug/net48/LordetecFt847App.exe"
+LD_PRELOAD="$here/bin/ptymodem.so" mono "$top/LordetecFt847App/bin/Debug/net48/LordetecFt847App.exe"
