@@ -11,7 +11,8 @@ public sealed class SerialByteStream : IByteStream
     public SerialByteStream(LineOpenRequest request)
     {
         // Anything other than 8N2 without flow control is refused before a port object is created.
-        if (request.DataBits != 8 || request.Parity != "None" || request.StopBits != 2 || request.Handshake != "None")
+        if (request.DataBits != CatLineSettings.DataBits || request.Parity != CatLineSettings.Parity
+            || request.StopBits != CatLineSettings.StopBits || request.Handshake != CatLineSettings.Handshake)
         {
             throw new InvalidOperationException("Die Leitung ist nicht 8N2 ohne Flusskontrolle.");
         }
@@ -20,7 +21,7 @@ public sealed class SerialByteStream : IByteStream
             Handshake = Handshake.None,
             DtrEnable = request.Dtr,
             RtsEnable = request.Rts,
-            ReadTimeout = 200,
+            ReadTimeout = CatLineSettings.MaxInterByteGapMs,
             WriteTimeout = 2000,
         };
     }

@@ -1,3 +1,5 @@
+using Lordetec.Ft847.Protocol;
+
 namespace Lordetec.Ft847.IO;
 
 /// <summary>
@@ -78,8 +80,7 @@ public sealed class ArmGate
     /// </summary>
     public bool Allows(byte opcode)
     {
-        // PTT EIN
-        if (opcode == 0x08)
+        if (opcode == CatOpcode.PttOn)
         {
             // This is checked before any state, so no state, not even a running repeater, can
             // permit this opcode.
@@ -87,23 +88,23 @@ public sealed class ArmGate
         }
 
         // Shutdown permits only 0x88. SAT on, frequency and mode sets stay blocked.
-        if (Shutdown && opcode == 0x88)
+        if (Shutdown && opcode == CatOpcode.PttOff)
         {
             return true;
         }
 
-        if (ReturningToNormal && opcode is 0x88 or 0x8E)
+        if (ReturningToNormal && opcode is CatOpcode.PttOff or CatOpcode.SatelliteOff)
         {
             return true;
         }
 
         // Tuning permits only the two frequency sets. Mode sets and SAT changes stay blocked.
-        if (Tuning && opcode is 0x11 or 0x21)
+        if (Tuning && opcode is CatOpcode.SetSatRxFrequency or CatOpcode.SetSatTxFrequency)
         {
             return true;
         }
 
-        if (SatPulse && opcode == 0x4E)
+        if (SatPulse && opcode == CatOpcode.SatelliteOn)
         {
             return true;
         }
@@ -111,9 +112,9 @@ public sealed class ArmGate
         // While running, 0x88 is not on this list. It passes only in shutdown or normal return.
         return RepeaterRunning && opcode switch
         {
-            0x11 or 0x17 or
-            0x21 or 0x27 or
-            0x4E or 0x8E => true,
+            CatOpcode.SetSatRxFrequency or CatOpcode.SetSatRxMode or
+            CatOpcode.SetSatTxFrequency or CatOpcode.SetSatTxMode or
+            CatOpcode.SatelliteOn or CatOpcode.SatelliteOff => true,
             _ => false
         };
     }

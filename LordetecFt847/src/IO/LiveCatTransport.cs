@@ -31,12 +31,12 @@ public sealed class LiveCatTransport
     {
         // These are minimums: a 200 ms read deadline and a 50 ms pause after each command. Shorter
         // values fail construction.
-        if (readTimeout < TimeSpan.FromMilliseconds(200))
+        if (readTimeout < TimeSpan.FromMilliseconds(CatLineSettings.MaxInterByteGapMs))
         {
             throw new ArgumentOutOfRangeException(nameof(readTimeout));
         }
 
-        if (postGap < TimeSpan.FromMilliseconds(50))
+        if (postGap < TimeSpan.FromMilliseconds(CatLineSettings.MinimumPostCommandGapMs))
         {
             throw new ArgumentOutOfRangeException(nameof(postGap), "Pause zwischen Befehlen unter 50 ms wird nicht angeboten.");
         }
@@ -72,7 +72,7 @@ public sealed class LiveCatTransport
             }
 
             // Die Boundary fragt kein Gerät; sie ist die letzte Linie vor dem Draht.
-            if (frame.Opcode == 0x08 || (!CatOpcode.IsAllowedOnLivePort(frame.Opcode) && !_gate.Allows(frame.Opcode)))
+            if (frame.Opcode == CatOpcode.PttOn || (!CatOpcode.IsAllowedOnLivePort(frame.Opcode) && !_gate.Allows(frame.Opcode)))
             {
                 // A rejection is logged as not sent and leaves IsFaulted unchanged. 0x08 is
                 // refused even if the allow list or the gate would pass it.

@@ -26,8 +26,8 @@ public sealed class LiveCrossbandEndpoint : ICrossbandEndpoint
         _gate = gate;
         _log = log;
         Profile = BandProfile.Europa;
-        Rx = new RadioFrequency(145_325_000);
-        Tx = new RadioFrequency(433_325_000);
+        Rx = new RadioFrequency(FrequencyValidator.DefaultAHz);
+        Tx = new RadioFrequency(FrequencyValidator.DefaultBHz);
     }
 
     public BandProfile Profile { get; set; }
@@ -77,8 +77,8 @@ public sealed class LiveCrossbandEndpoint : ICrossbandEndpoint
     {
         // These are two separate transactions. If the first fails, TX status is never read and the
         // cached squelch keeps its old value.
-        var rxBytes = _transport.Transact(CatFrame.Fixed(0xE7), 1, FrameSource.Scharf);
-        var txBytes = _transport.Transact(CatFrame.Fixed(0xF7), 1, FrameSource.Scharf);
+        var rxBytes = _transport.Transact(CatFrame.Fixed(CatOpcode.ReadRxStatus), 1, FrameSource.Scharf);
+        var txBytes = _transport.Transact(CatFrame.Fixed(CatOpcode.ReadTxStatus), 1, FrameSource.Scharf);
         var rx = RxStatus.Decode(rxBytes[0]);
         var tx = TxStatus.Decode(txBytes[0]);
         // This is cached for DangerousIntermediate, which reads no status itself. It is only as
@@ -116,34 +116,34 @@ public sealed class LiveCrossbandEndpoint : ICrossbandEndpoint
         // frequency, or a mode byte other than 0x08, keeps the old value.
         switch (frame.Opcode)
         {
-            case 0x11:
+            case CatOpcode.SetSatRxFrequency:
                 if (FrequencyBcd.TryDecode(frame.ToArray(), out var rxHz))
                 {
                     Rx = new RadioFrequency(rxHz);
                 }
                 break;
-            case 0x17:
-                if (frame.B0 == 0x08)
+            case CatOpcode.SetSatRxMode:
+                if (frame.B0 == CatOpcode.FmData)
                 {
                     _rxMode = RadioMode.Fm;
                 }
                 break;
-            case 0x21:
+            case CatOpcode.SetSatTxFrequency:
                 if (FrequencyBcd.TryDecode(frame.ToArray(), out var txHz))
                 {
                     Tx = new RadioFrequency(txHz);
                 }
                 break;
-            case 0x27:
-                if (frame.B0 == 0x08)
+            case CatOpcode.SetSatTxMode:
+                if (frame.B0 == CatOpcode.FmData)
                 {
                     _txMode = RadioMode.Fm;
                 }
                 break;
-            case 0x4E:
+            case CatOpcode.SatelliteOn:
                 SatelliteOn = true;
                 break;
-            case 0x8E:
+            case CatOpcode.SatelliteOff:
                 // Clearing SAT also drops the assumed setting 41, so DangerousIntermediate becomes
                 // false.
                 SatelliteOn = false;
@@ -169,7 +169,7 @@ public sealed class LiveCrossbandEndpoint : ICrossbandEndpoint
         var modeKnown = RadioModes.TryDecode(response[4], out var decoded);
         var mode = modeKnown ? decoded : RadioMode.Unknown;
         // Only 0x23 counts as the TX side. Any other opcode updates the RX mode.
-        if (opcode == 0x23)
+        if (opcode == CatOpcode.ReadSatTxFreqMode)
         {
             _txMode = mode;
         }
@@ -205,7 +205,7 @@ public sealed class LiveCrossbandEndpoint : ICrossbandEndpoint
                 return;
             }
 
-            ApplyCommand(CatFrame.Fixed(0x88));
+            ApplyCommand(CatFrame.Fixed(CatOpcode.PttOff));
             _log.Note(FrameSource.Scharf, "Versuch PTT AUS 00 00 00 00 88. SAT bleibt an. Kein PTT EIN. Kein Absturzschutz.");
         }
         catch (CatLinkException ex)
@@ -241,11 +241,11 @@ public static class FrontPanelReturn
 
             // Die Reihenfolge hat Bedeutung: PTT AUS, dann SAT AUS, dann CAT AUS.
             // Ein PTT-AUS-Fehler lässt die beiden anderen Kommandos aus.
-            transport.Transact(CatFrame.Fixed(0x88), 0, FrameSource.Scharf);
+            transport.Transact(CatFrame.Fixed(CatOpcode.PttOff), 0, FrameSource.Scharf);
             // Each step runs only if the one before it returned. A rejection or fault ends the
             // sequence and is logged, not rethrown.
-            transport.Transact(CatFrame.Fixed(0x8E), 0, FrameSource.Scharf);
-            transport.Transact(CatFrame.Fixed(0x80), 0, FrameSource.Scharf);
+            transport.Transact(CatFrame.Fixed(CatOpcode.SatelliteOff), 0, FrameSource.Scharf);
+            transport.Transact(CatFrame.Fixed(CatOpcode.CatOff), 0, FrameSource.Scharf);
             log.Note(FrameSource.Scharf, "PTT AUS 00 00 00 00 88, SAT AUS 8E, CAT AUS 80. X-RPT geht mit SAT AUS aus. Kein PTT EIN.");
         }
         catch (Exception ex) when (ex is CatLinkException or LiveCommandRejectedException)

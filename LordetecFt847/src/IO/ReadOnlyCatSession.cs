@@ -31,7 +31,7 @@ public sealed class ReadOnlyCatSession
 
         // Zero reply bytes expected. If Transact throws, CatOnSent stays false and reads remain
         // blocked.
-        _transport.Transact(Protocol.CatFrame.Fixed(0x00), 0, FrameSource.Lesen);
+        _transport.Transact(Protocol.CatFrame.Fixed(Protocol.CatOpcode.CatOn), 0, FrameSource.Lesen);
         CatOnSent = true;
     }
 
@@ -42,13 +42,13 @@ public sealed class ReadOnlyCatSession
             throw new InvalidOperationException("CAT AUS braucht eine eigene Bestätigung und ist nicht Teil von Stopp oder Trennen.");
         }
 
-        _transport.Transact(Protocol.CatFrame.Fixed(0x80), 0, FrameSource.Lesen);
+        _transport.Transact(Protocol.CatFrame.Fixed(Protocol.CatOpcode.CatOff), 0, FrameSource.Lesen);
         CatOnSent = false;
     }
 
-    public Protocol.RxStatus ReadRxStatus() => Protocol.RxStatus.Decode(ReadExact(0xE7, 1)[0]);
+    public Protocol.RxStatus ReadRxStatus() => Protocol.RxStatus.Decode(ReadExact(Protocol.CatOpcode.ReadRxStatus, 1)[0]);
 
-    public Protocol.TxStatus ReadTxStatus() => Protocol.TxStatus.Decode(ReadExact(0xF7, 1)[0]);
+    public Protocol.TxStatus ReadTxStatus() => Protocol.TxStatus.Decode(ReadExact(Protocol.CatOpcode.ReadTxStatus, 1)[0]);
 
     public Protocol.LinkObservation ReadRxAndTx()
     {
@@ -58,11 +58,11 @@ public sealed class ReadOnlyCatSession
         return Protocol.LinkObservation.From(rx, tx);
     }
 
-    public FrequencyReading ReadMainFrequency() => ReadFrequency(0x03);
+    public FrequencyReading ReadMainFrequency() => ReadFrequency(Protocol.CatOpcode.ReadMainFreqMode);
 
-    public FrequencyReading ReadSatRxFrequency() => ReadFrequency(0x13);
+    public FrequencyReading ReadSatRxFrequency() => ReadFrequency(Protocol.CatOpcode.ReadSatRxFreqMode);
 
-    public FrequencyReading ReadSatTxFrequency() => ReadFrequency(0x23);
+    public FrequencyReading ReadSatTxFrequency() => ReadFrequency(Protocol.CatOpcode.ReadSatTxFreqMode);
 
     public void NoteClosedWithoutCommand()
     {

@@ -114,7 +114,7 @@ public readonly struct CatFrame : IEquatable<CatFrame>
     }
 
     /// <summary>FM: P1=08, Rest 0, Opcode wie übergeben.</summary>
-    public static CatFrame SetFm(byte opcode) => new(0x08, 0, 0, 0, opcode);
+    public static CatFrame SetFm(byte opcode) => new(CatOpcode.FmData, 0, 0, 0, opcode);
 
     public byte[] ToArray() => [B0, B1, B2, B3, Opcode];
     public string Hex => $"{B0:X2} {B1:X2} {B2:X2} {B3:X2} {Opcode:X2}";

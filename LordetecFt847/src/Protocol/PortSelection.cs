@@ -66,6 +66,7 @@ public static class PortSelection
                 "Die Schnittstelle muss gewählt werden. Es wird nicht automatisch verbunden.");
         // The baud rate is always explicit, with fixed framing of 8 data bits, no parity, 2 stop
         // bits and no handshake.
-        return new(port.Trim(), BaudRatePolicy.RequireExplicit(baud), dtr, rts, 8, "None", 2, "None");
+        return new(port.Trim(), BaudRatePolicy.RequireExplicit(baud), dtr, rts,
+            CatLineSettings.DataBits, CatLineSettings.Parity, CatLineSettings.StopBits, CatLineSettings.Handshake);
     }
 }

@@ -53,11 +53,11 @@ public sealed class ExperimentalPlanExecutor
         RadioFrequency vhf = target == ListenDirection.ReceiveOnA ? frequencyA : frequencyB;
         RadioFrequency uhf = target == ListenDirection.ReceiveOnA ? frequencyB : frequencyA;
 
-        radio.ApplyCommand(CatFrame.SetFrequency(uhf.Hertz, 33));
+        radio.ApplyCommand(CatFrame.SetFrequency(uhf.Hertz, CatOpcode.SetSatTxFrequency));
         // A stop here leaves only the first frequency changed, so the halt reports that commands
         // were sent.
         if (stopRequested()) return Halt("Stopp nach der TX-Frequenz. Die RX-Frequenz entfällt.", true);
-        radio.ApplyCommand(CatFrame.SetFrequency(vhf.Hertz, 17));
+        radio.ApplyCommand(CatFrame.SetFrequency(vhf.Hertz, CatOpcode.SetSatRxFrequency));
 
         radio.Settle();
 

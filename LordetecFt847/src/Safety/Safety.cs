@@ -96,8 +96,8 @@ public static class ConnectTune
             ? (ToReceiveOnB: frequencyB, ToTransmitOnB: frequencyA)
             : (ToReceiveOnB: frequencyA, ToTransmitOnB: frequencyB);
 
-        return (CatFrame.SetFrequency(inOrder.ToTransmitOnB.Hertz, 0x21),
-                CatFrame.SetFrequency(inOrder.ToReceiveOnB.Hertz, 0x11));
+        return (CatFrame.SetFrequency(inOrder.ToTransmitOnB.Hertz, CatOpcode.SetSatTxFrequency),
+                CatFrame.SetFrequency(inOrder.ToReceiveOnB.Hertz, CatOpcode.SetSatRxFrequency));
     }
 
     /// <summary>Connecting: the CAT enable, then the tune — nothing else.</summary>
@@ -152,9 +152,9 @@ public static class SatPulse
         {
             // The last bytes 0x00, 0x4E and 0x80 match CatOn, SatelliteOn and CatOff. The pulse
             // ends with CAT off.
-            transport.Transact(CatFrame.Fixed(0x00), 0, FrameSource.Scharf);
-            transport.Transact(CatFrame.Fixed(0x4E), 0, FrameSource.Scharf);
-            transport.Transact(CatFrame.Fixed(0x80), 0, FrameSource.Scharf);
+            transport.Transact(CatFrame.Fixed(CatOpcode.CatOn), 0, FrameSource.Scharf);
+            transport.Transact(CatFrame.Fixed(CatOpcode.SatelliteOn), 0, FrameSource.Scharf);
+            transport.Transact(CatFrame.Fixed(CatOpcode.CatOff), 0, FrameSource.Scharf);
         }
         finally
         {
