@@ -81,8 +81,8 @@ public sealed class ReadOnlyCatSession
 
         // The fifth byte carries the mode; an unknown value yields RadioMode.Unknown with the flag
         // false instead of failing.
-        var mode = Protocol.RadioModes.TryDecode(data[4], out var parsed);
-        return new FrequencyReading(hz, data[4], mode ? parsed : Protocol.RadioMode.Unknown, mode);
+        var modeKnown = Protocol.RadioModes.TryDecode(data[4], out var parsed);
+        return new FrequencyReading(hz, data[4], modeKnown ? parsed : Protocol.RadioMode.Unknown, modeKnown);
     }
 
     private byte[] ReadExact(byte opcode, int length)

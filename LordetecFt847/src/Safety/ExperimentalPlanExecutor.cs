@@ -48,16 +48,16 @@ public sealed class ExperimentalPlanExecutor
             };
         }
 
-        // The target's receive frequency goes into vhf and the other one into uhf. For ReceiveOnA,
+        // The target decides which frequency is received and which is transmitted. For ReceiveOnA,
         // B is sent first and then A.
-        RadioFrequency vhf = target == ListenDirection.ReceiveOnA ? frequencyA : frequencyB;
-        RadioFrequency uhf = target == ListenDirection.ReceiveOnA ? frequencyB : frequencyA;
+        RadioFrequency receive = target == ListenDirection.ReceiveOnA ? frequencyA : frequencyB;
+        RadioFrequency transmit = target == ListenDirection.ReceiveOnA ? frequencyB : frequencyA;
 
-        radio.ApplyCommand(CatFrame.SetFrequency(uhf.Hertz, CatOpcode.SetSatTxFrequency));
+        radio.ApplyCommand(CatFrame.SetFrequency(transmit.Hertz, CatOpcode.SetSatTxFrequency));
         // A stop here leaves only the first frequency changed, so the halt reports that commands
         // were sent.
         if (stopRequested()) return Halt("Stopp nach der TX-Frequenz. Die RX-Frequenz entfällt.", true);
-        radio.ApplyCommand(CatFrame.SetFrequency(vhf.Hertz, CatOpcode.SetSatRxFrequency));
+        radio.ApplyCommand(CatFrame.SetFrequency(receive.Hertz, CatOpcode.SetSatRxFrequency));
 
         radio.Settle();
 

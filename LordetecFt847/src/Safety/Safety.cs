@@ -93,11 +93,11 @@ public static class ConnectTune
         // With ReceiveOnB, the first frame (0x21, transmit) carries frequencyA and the second
         // (0x11, receive) carries frequencyB, so the radio listens where InitialDirection says.
         var inOrder = InitialDirection == ListenDirection.ReceiveOnB
-            ? (ToReceiveOnB: frequencyB, ToTransmitOnB: frequencyA)
-            : (ToReceiveOnB: frequencyA, ToTransmitOnB: frequencyB);
+            ? (Receive: frequencyB, Transmit: frequencyA)
+            : (Receive: frequencyA, Transmit: frequencyB);
 
-        return (CatFrame.SetFrequency(inOrder.ToTransmitOnB.Hertz, CatOpcode.SetSatTxFrequency),
-                CatFrame.SetFrequency(inOrder.ToReceiveOnB.Hertz, CatOpcode.SetSatRxFrequency));
+        return (CatFrame.SetFrequency(inOrder.Transmit.Hertz, CatOpcode.SetSatTxFrequency),
+                CatFrame.SetFrequency(inOrder.Receive.Hertz, CatOpcode.SetSatRxFrequency));
     }
 
     /// <summary>Connecting: the CAT enable, then the tune — nothing else.</summary>
