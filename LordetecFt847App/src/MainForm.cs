@@ -34,7 +34,7 @@ public sealed class MainForm : Form
     private bool _suppressTune, _adjustingChecks, _satLatched, _tuned;
     private long _sentA, _sentB;
     private TableLayoutPanel _root = null!;
-    private FlowLayoutPanel _band = null!;
+    private FlowLayoutPanel _interlockPanel = null!;
     private volatile bool _operatorReady;
     private MemoryStream? _iconStream;               // Hält das eigene Bildsymbol für den Lauf lebendig.
     private Control[] _gated = [];
@@ -163,7 +163,7 @@ public sealed class MainForm : Form
             BackColor = Color.FromArgb(255, 244, 214),
             Padding = new Padding(6, 4, 8, 4), Margin = new Padding(0, 0, 8, 0)
         };
-        _band = panel;
+        _interlockPanel = panel;
         _sat.Margin = new Padding(0, 2, 0, 2);
         _menu41.Margin = new Padding(0, 2, 0, 2);
         panel.Controls.Add(_sat);
@@ -602,9 +602,9 @@ public sealed class MainForm : Form
         }
         // The header row is also measured from its children's minimum widths. FitYellowPanel may
         // give the yellow panel a MinimumSize larger than its preferred width.
-        if (_band is not null)
+        if (_interlockPanel is not null)
         {
-            var host = _band.Parent; // Die Bestätigungsgruppe sitzt in der Kopfzeile.
+            var host = _interlockPanel.Parent; // Die Bestätigungsgruppe sitzt in der Kopfzeile.
             if (host is not null)
             {
                 var fit = host.Padding.Horizontal;
@@ -671,8 +671,7 @@ public sealed class MainForm : Form
         _menu41.Font = UiFonts.Create(_ui, 11, FontStyle.Bold);
         _title.Font = UiFonts.Create(_ui, 18, FontStyle.Bold);
         _fm.Font = new Font(Font, FontStyle.Bold);
-        var emphasis = UiFonts.Create(_ui, 14, FontStyle.Bold);
-        _run.Font = emphasis;
+        _run.Font = UiFonts.Create(_ui, 14, FontStyle.Bold);
     }
 
     private void SetCaption(string controlName, string phraseKey)
@@ -849,8 +848,7 @@ public sealed class MainForm : Form
         var close = new Button { Text = UiPhrases.Get(_ui, "close"), AutoSize = true,
                                  DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
         dialog.AcceptButton = close; dialog.CancelButton = close;
-        var legal = OperatorText.Legal(_ui);
-        dialog.Controls.Add(ReadOnlyNotice(legal, 8)); dialog.Controls.Add(close);
+        dialog.Controls.Add(ReadOnlyNotice(OperatorText.Legal(_ui), 8)); dialog.Controls.Add(close);
         dialog.ShowDialog(owner);
     }
 
@@ -981,7 +979,7 @@ public sealed class MainForm : Form
     private void FitYellowPanel()
     {
         // This is null until Build has created the panel.
-        if (_band is null) return;
+        if (_interlockPanel is null) return;
         var hint = TextRenderer.MeasureText(UiPhrases.Get(_ui, "xrptHint"), _xrptHint.Font,
                                              Size.Empty, TextFormatFlags.NoPadding | TextFormatFlags.SingleLine);
         // Gelber Rahmen: Breite frischt sich nach Sprach-/DPI-Neuaufbau mit auf.
@@ -993,7 +991,7 @@ public sealed class MainForm : Form
         var width = Math.Max(hintWidth, checksWidth);
         _xrptHint.MaximumSize = Size.Empty;
         _xrptHint.MinimumSize = new Size(hint.Width + 4, 0);
-        _band.MinimumSize = new Size(width + _band.Padding.Horizontal, 0);
+        _interlockPanel.MinimumSize = new Size(width + _interlockPanel.Padding.Horizontal, 0);
     }
 
     /// <summary>
