@@ -63,7 +63,7 @@ public static class CompactLayout
         var title = Fit("title",
             "FT-847 Crossband-Repeater", 18, true, 0);
         var sat = Fit("sat", UiPhrases.Get(language, "sat"), 11, true, S(CheckGlyph));
-        var fm41 = Fit("menu41", UiPhrases.Get(language, "menu41"), 11, true, S(CheckGlyph));
+        var menu41 = Fit("menu41", UiPhrases.Get(language, "menu41"), 11, true, S(CheckGlyph));
         var hint = Fit("xrptHint", UiPhrases.Get(language, "xrptHint"), 9, false, 0);
         // The language combo is as wide as the widest language name.
         var languageLabel = Fit("languageLabel", UiPhrases.Get(language, "languageCaption"), 10, false, 0);
@@ -117,32 +117,31 @@ public static class CompactLayout
                 label.AllocatedWidth < 0 ? 0 : High(UiPhrases.Get(language, caption_key), 10, false) + S(2) + combo_height + S(4));
         }
         // Five gaps separate the six fields, which is 20 px at 96 dpi.
-        column_width += S(4) * (control_names.Length - 1);
+        column_width += S(Gap) * (control_names.Length - 1);
 
-        var launch = Button("run", "start");
-        var launch_term = Fit("runLabel", UiPhrases.Get(language, "stop"), 14, true, S(24));
+        var startCaption = Button("run", "start");
+        var stopCaption = Fit("runLabel", UiPhrases.Get(language, "stop"), 14, true, S(24));
         // Wide enough for both the start and the stop caption, and at least S(120), so switching
         // captions never needs more room.
-        int start_width = Math.Max(Math.Max(launch.AllocatedWidth, launch_term.AllocatedWidth), S(120));
+        int start_width = Math.Max(Math.Max(startCaption.AllocatedWidth, stopCaption.AllocatedWidth), S(120));
         int start_height = S(40);
         // The live cell paints three lamps side by side.
         int live_lamps = Lamp("link", UiPhrases.Get(language, "linkIdle")) +
                          Lamp("direction", "RX: UHF  TX: VHF") +
-                         Lamp("faultLamp", UiPhrases.Get(language, "faultIdle")) + S(4) * 2;
+                         Lamp("faultLamp", UiPhrases.Get(language, "faultIdle")) + S(Gap) * 2;
         int lamp_height = High(UiPhrases.Get(language, "linkIdle"), 10, false) + S(4);
         int toggles_width =
-            Math.Max(Math.Max(sat.AllocatedWidth, fm41.AllocatedWidth), hint.AllocatedWidth) + S(ChromeWidth);
+            Math.Max(Math.Max(sat.AllocatedWidth, menu41.AllocatedWidth), hint.AllocatedWidth) + S(ChromeWidth);
         int selector_width =
             Math.Max(languageLabel.AllocatedWidth, Math.Max(language_choice.AllocatedWidth, info.AllocatedWidth));
         int header_width = toggles_width + start_width + S(8) + selector_width;
         int incoming_height = High("Ag", 10, false);
-        _ = High("Ag", 11, true);
         // The taller of two options: the start button plus one text row plus S(16), or three text
         // rows plus S(24).
         int header_height = Math.Max(start_height + incoming_height + S(ChromeWidth), incoming_height * 3 + S(24));
         int control_width = portLabel.AllocatedWidth + port.AllocatedWidth + baudLabel.AllocatedWidth +
                             baud.AllocatedWidth + vhfLabel.AllocatedWidth + vhf.AllocatedWidth +
-                            uhfLabel.AllocatedWidth + uhf.AllocatedWidth + fm.AllocatedWidth + S(4) * 8;
+                            uhfLabel.AllocatedWidth + uhf.AllocatedWidth + fm.AllocatedWidth + S(Gap) * 8;
         int timing_height = Math.Max(S(28), High("Ag", 10, false) + S(10));
         // Client width is the widest row plus S(Pad) on each side.
         int client_width = S(Pad) * 2 + new[] {
@@ -151,8 +150,8 @@ public static class CompactLayout
             control_width,
             column_width,
             live_lamps}.Max();
-        // Six S(4) gaps separate the stacked rows, and S(Footer) reserves the bottom strip.
-        int client_height = S(Pad) * 2 + S(4) * 6 + High("FT-847 Crossband-Repeater", 18, true) +
+        // Six S(Gap) gaps separate the stacked rows, and S(Footer) reserves the bottom strip.
+        int client_height = S(Pad) * 2 + S(Gap) * 6 + High("FT-847 Crossband-Repeater", 18, true) +
                             header_height + timing_height + timing_row_height + S(12) + lamp_height + S(Footer);
         // Window size is the client size plus fixed chrome, which makes it 16 px wider and 39 px
         // taller at 96 dpi.
