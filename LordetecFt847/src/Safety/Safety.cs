@@ -136,10 +136,10 @@ public static class SatPulse
     public static readonly byte[] CatOn = new byte[5];
 
     /// <summary>Satellite mode on.</summary>
-    public static readonly byte[] SatelliteOn = [0x00, 0x00, 0x00, 0x00, 0x4E];
+    public static readonly byte[] SatelliteOn = [0x00, 0x00, 0x00, 0x00, CatOpcode.SatelliteOn];
 
     /// <summary>CAT off.</summary>
-    public static readonly byte[] CatOff = [0x00, 0x00, 0x00, 0x00, 0x80];
+    public static readonly byte[] CatOff = [0x00, 0x00, 0x00, 0x00, CatOpcode.CatOff];
 
     /// <summary>
     /// CAT on, satellite mode on, then CAT off — each as its own fixed frame.
@@ -167,9 +167,9 @@ public static class SatPulse
 /// <summary>The port release: the front-panel return sequence, nothing more.</summary>
 public static class PortRelease
 {
-    public static readonly byte[] PttOff = [0x00, 0x00, 0x00, 0x00, 0x88];
-    public static readonly byte[] SatelliteOff = [0x00, 0x00, 0x00, 0x00, 0x8E];
-    public static readonly byte[] CatOff = [0x00, 0x00, 0x00, 0x00, 0x80];
+    public static readonly byte[] PttOff = [0x00, 0x00, 0x00, 0x00, CatOpcode.PttOff];
+    public static readonly byte[] SatelliteOff = [0x00, 0x00, 0x00, 0x00, CatOpcode.SatelliteOff];
+    public static readonly byte[] CatOff = [0x00, 0x00, 0x00, 0x00, CatOpcode.CatOff];
 
     /// <summary>Sends the front-panel return sequence.</summary>
     public static void Send(LiveCatTransport transport, FrameLog log) => FrontPanelReturn.Send(transport, log);
