@@ -25,17 +25,9 @@ public sealed class ExperimentalPlanExecutor
             return Halt("Status ist nicht nachweislich frei. Keine Frequenzbytes.", false);
         if (stopRequested()) return Halt("Stopp vor dem Wechsel.", false);
 
-        LinkObservation now;
-        try
-        {
-            // A fresh poll just before the first frequency byte. A link fault goes up to the
-            // caller, which disarms.
-            now = radio.PollStatus();
-        }
-        catch (CatLinkException)
-        {
-            throw;
-        }
+        // A fresh poll just before the first frequency byte. A link fault goes up to the caller,
+        // which disarms.
+        LinkObservation now = radio.PollStatus();
         // Busy or stopped at this point counts as held, not as a failure: nothing was sent and the
         // caller keeps waiting.
         if (!now.IsKnownIdle || stopRequested())
